@@ -1,0 +1,48 @@
+namespace CYNOTEC.Controls.AdqPhoenixMcv3Connector
+{
+    partial class AdqPhoenixMcv3Connector
+    {
+        /// <summary> 
+        /// Required designer variable.
+        /// </summary>
+        private System.ComponentModel.IContainer components = null;
+
+        /// <summary> 
+        /// Clean up any resources being used.
+        /// </summary>
+        /// <param name="disposing">true if managed resources should be disposed; otherwise, false.</param>
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing && (components != null))
+            {
+                components.Dispose();
+            }
+            base.Dispose(disposing);
+        }
+
+        #region Component Designer generated code
+
+        /// <summary> 
+        /// Required method for Designer support - do not modify 
+        /// the contents of this method with the code editor.
+        /// </summary>
+        private void InitializeComponent()
+        {
+            this.SuspendLayout();
+            // 
+            // AdqPhoenixMcv3Connector
+            // 
+            this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
+            this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
+            this.BorderStyle = System.Windows.Forms.BorderStyle.FixedSingle;
+            this.DoubleBuffered = true;
+            this.MinimumSize = new System.Drawing.Size(80, 160);
+            this.Name = "AdqPhoenixMcv3Connector";
+            this.Size = new System.Drawing.Size(78, 158);
+            this.ResumeLayout(false);
+
+        }
+
+        #endregion
+    }
+}
