@@ -1,0 +1,9 @@
+using PdfSharp.Drawing;
+
+namespace CYNOTEC.Controls.AdqPhoenixMcv3Connector
+{
+    public interface IPdfConnector
+    {
+        void DrawPdfConnector(XGraphics xGraphics, XRect rect);
+    }
+}
