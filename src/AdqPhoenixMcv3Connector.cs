@@ -103,6 +103,15 @@ namespace CYNOTEC.Controls.AdqPhoenixMcv3Connector
             DrawConnectorPanel(e.Graphics, ref clientRect);
             DrawConnector(e.Graphics, ref clientRect);
         }
+
+        protected override void OnResize(EventArgs e)
+        {
+            base.OnResize(e);
+            // A new height moves the centred connector: lay out the pins and outline again.
+            _locationInitialized = false;
+            _phoenixPoints = null;
+            Invalidate();
+        }
         #endregion
 
         #region drawing
@@ -125,7 +134,7 @@ namespace CYNOTEC.Controls.AdqPhoenixMcv3Connector
 
             DrawPhoenix(graphics, ref connRect);
 
-            // Pin locations are set on the first paint only and kept for later paints.
+            // Pin locations are set on the first paint after a resize and kept for later paints.
             if (!_locationInitialized)
             {
                 // Shrinking the 40 x 90 body by 4 and 8 per side leaves 32 x 74, exactly one pin
@@ -147,7 +156,7 @@ namespace CYNOTEC.Controls.AdqPhoenixMcv3Connector
 
         private void DrawPhoenix(Graphics graphics, ref Rectangle rect)
         {
-            // The outline is built from the first rectangle passed in and reused on later paints.
+            // The outline is built on the first paint after a resize and reused on later paints.
             if (_phoenixPoints == null)
             {
                 // Twelve points trace the outline clockwise with a 2-pixel step at each end of the

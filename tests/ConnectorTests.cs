@@ -59,6 +59,14 @@ namespace CYNOTEC.Controls.AdqPhoenixMcv3Connector.Tests
                 Assert.Equal(Color.LimeGreen.ToArgb(), bitmap.GetPixel(6, bitmap.Height / 2).ToArgb());
             }
             AssertPinsActive(connector, false, false, false);
+
+            // After a resize the body and the pins are laid out again, centred in the new height.
+            connector.Height += 40;
+            using (Bitmap bitmap = Paint(connector))
+            {
+                Assert.Equal(Color.LimeGreen.ToArgb(), bitmap.GetPixel(6, bitmap.Height / 2 + 40).ToArgb());
+            }
+            AssertPinsActive(connector, false, false, false);
         }
 
         [Fact]
