@@ -245,16 +245,14 @@ namespace CYNOTEC.Controls.AdqPhoenixMcv3Connector
         {
             double x = connRect.Left + 4;
             double y = connRect.Top + 8;
-            // These are the pin width and height; keep them in step with _pinsWidth and
-            // _pinsHeight. The offsets 4 and 8 match the margins used for the screen layout.
-            XRect pinBounds = new XRect(x, y, 32, 22);
+            // The offsets 4 and 8 match the margins used for the screen layout.
+            XRect pinBounds = new XRect(x, y, _pinsWidth, _pinsHeight);
 
             for (int i = 0; i < _pinCount; i++)
             {
                 _connectorCommon.Pins[i].DrawPdfPin(xGraphics, pinBounds);
                 _connectorCommon.Pins[i].DrawPdfPinName(xGraphics, pinBounds, 70);
-                // Pin pitch is _pinsHeight + _pinGap = 26.
-                pinBounds.Y += 26;
+                pinBounds.Y += _pinsHeight + _pinGap;
             }
         }
 
