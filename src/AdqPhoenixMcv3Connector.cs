@@ -139,8 +139,8 @@ namespace CYNOTEC.Controls.AdqPhoenixMcv3Connector
             {
                 // Shrinking the 40 x 90 body by 4 and 8 per side leaves 32 x 74, exactly one pin
                 // width and three pins with two gaps (3 * 22 + 2 * 4).
-                Rectangle rect2 = Rectangle.Inflate(connRect, -4, -8);
-                SetPinsLocation(ref rect2);
+                Rectangle pinsRect = Rectangle.Inflate(connRect, -4, -8);
+                SetPinsLocation(ref pinsRect);
                 _locationInitialized = true;
             }
 
